@@ -17,6 +17,7 @@ namespace TvSeriesBook
         /// Null until the App constructor finishes; it is assigned only there.
         /// </summary>
         public static MyTabbedPage TabPage;
+        public static readonly System.Reflection.Assembly assembly = typeof(App).Assembly;
 
         public App()
         {

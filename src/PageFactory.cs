@@ -1,8 +1,8 @@
-using TvSeriesBook.Pages.Enums;
+using static TvSeriesBook.Pages.Enums;
 using TvSeriesBook.ViewModels;
 using TvSeriesBook.Views;
 using Xamarin.Forms;
-using static TvSeriesBook.Models.TvShow;
+using TvSeriesBook.Models.TvShow;
 
 namespace TvSeriesBook
 {

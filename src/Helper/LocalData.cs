@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using TvSeriesBook.Models.TvShow;
-using TvSeriesBook.Pages.Enums;
+using static TvSeriesBook.Pages.Enums;
 
 namespace TvSeriesBook.Helper
 {

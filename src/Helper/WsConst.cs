@@ -9,9 +9,10 @@ namespace TvSeriesBook.Helper
         }
 
         /// <summary>
-        /// Every relative path below is resolved against this address.
+        /// Every relative path below is resolved against this address; TVMAZE_BASE_ADDRESS points
+        /// it elsewhere.
         /// </summary>
-        public static readonly Uri BaseAddress = new Uri("https://api.tvmaze.com/");
+        public static readonly Uri BaseAddress = new Uri(Environment.GetEnvironmentVariable("TVMAZE_BASE_ADDRESS") ?? "https://api.tvmaze.com/");
         // Login and Register
         public static string Login = "Logon";
 

@@ -25,7 +25,7 @@ namespace TvSeriesBook.Helper
         /// type selects the HTTP verb from the Type constants. Any other value falls past the
         /// switch and returns null.
         /// </summary>
-        public static async Task<string> CallRestWs(string wsname, int type, string myclass, int id=-1, string aid="", string rid="")
+        public static async Task<string> CallRestWs(string wsname, int type, string myclass = null, int id=-1, string aid="", string rid="")
         {
       
             // This class only ever sets the flag to false, so once it is cleared every call here

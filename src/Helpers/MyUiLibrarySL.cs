@@ -1,7 +1,5 @@
 using Plugin.Multilingual;
 using Syncfusion.SfAutoComplete.XForms;
-using Syncfusion.SfAutoComplete.XForms.Seed;
-using TvSeriesBook.CustomControl;
 using TvSeriesBook.Themes;
 using Xamarin.Forms;
 

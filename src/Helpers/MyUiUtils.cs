@@ -1,5 +1,4 @@
 using Syncfusion.SfAutoComplete.XForms;
-using Syncfusion.SfAutoComplete.XForms.Seed;
 using Xamarin.Forms;
 
 namespace TvSeriesBook.Helpers

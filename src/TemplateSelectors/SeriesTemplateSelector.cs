@@ -1,5 +1,5 @@
 using TvSeriesBook.Helpers;
-using TvSeriesBook.Pages.Enums;
+using static TvSeriesBook.Pages.Enums;
 using Xamarin.Forms;
 using FFImageLoading.Forms;
 

@@ -7,7 +7,7 @@ using Acr.UserDialogs;
 using TvSeriesBook.Helper;
 using TvSeriesBook.Helpers;
 using TvSeriesBook.Models.TvShow;
-using TvSeriesBook.Pages.Enums;
+using static TvSeriesBook.Pages.Enums;
 using Xamarin.Forms;
 
 namespace TvSeriesBook.ViewModels
@@ -34,9 +34,9 @@ namespace TvSeriesBook.ViewModels
             get => _layoutOptions;
             set
             {
-                // None is never stored, so a picker with no selection cannot wipe the saved
+                // NotSet is never stored, so a picker with no selection cannot wipe the saved
                 // option.
-                if (value == LayoutOption.None)
+                if (value == LayoutOption.NotSet)
                     return;
                 // Skipping an unchanged value avoids a redundant Settings write and a needless
                 // ResetCommand.
@@ -54,7 +54,7 @@ namespace TvSeriesBook.ViewModels
             get => _filterOption;
             set
             {
-                if (value == FilterOption.None)
+                if (value == FilterOption.NotSet)
                     return;
                 if (value == _filterOption)
                     return;

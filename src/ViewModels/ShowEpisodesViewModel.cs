@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using TvSeriesBook.Helper;
 using TvSeriesBook.Helpers;
 using TvSeriesBook.Models.TvShow;
-using TvSeriesBook.Pages.Enums;
+using static TvSeriesBook.Pages.Enums;
 using TvSeriesBook.Views;
 using Xamarin.Forms;
 

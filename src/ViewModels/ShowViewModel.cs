@@ -94,6 +94,7 @@ namespace TvSeriesBook.ViewModels
 			// The image may be missing, and then medium is null.
 			Show.medium = Show.image?.medium;
 			Page.Title = Show.name;
+			CanShowImages = Helpers.Settings.ShowImages;
 			IsPresent = await LocalData.IsShowAlreadyPresentAsync(Show.id);
 			if (Show.genres.Count > 0)
 			{
@@ -117,12 +118,14 @@ namespace TvSeriesBook.ViewModels
 			{
 				var prevEpisode = await WsData.GetEpisode(Show._links?.previousepisode.href);
 				PrevEpisode = prevEpisode;
+				OnPropertyChanged("PrevEpisode");
 			}
 
 			if (Show._links?.nextepisode != null)
 			{
 				var nextEpisode = await WsData.GetEpisode(Show._links?.nextepisode.href);
 				NextEpisode = nextEpisode;
+				OnPropertyChanged("NextEpisode");
 			}
 
 			DialogHelper.HideLoading();

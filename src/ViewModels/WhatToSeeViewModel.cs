@@ -4,7 +4,7 @@ using System.Linq;
 using TvSeriesBook.Helper;
 using TvSeriesBook.Models.TvShow;
 using System.Collections.ObjectModel;
-using TvSeriesBook.Pages.Enums;
+using static TvSeriesBook.Pages.Enums;
 
 namespace TvSeriesBook.ViewModels
 {

@@ -1,6 +1,5 @@
 using TvSeriesBook.Controls;
 using TvSeriesBook.Pages;
-using TvSeriesBook.Services;
 using TvSeriesBook.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

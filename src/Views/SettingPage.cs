@@ -1,5 +1,5 @@
 using Xamarin.Forms;
-using TvSeriesBook.Pages.Enums;
+using static TvSeriesBook.Pages.Enums;
 using TvSeriesBook.Themes;
 using TvSeriesBook.Helpers;
 using TvSeriesBook.Converters;
