@@ -1,9 +1,13 @@
 // The start: plays the phone's part (the platform stand-in) and runs the real App. It prints
-// what is shown; each input line is a user action: "back", "tab N" (0-3), or the text of a
-// button or label to tap. It runs until its input closes.
+// what is shown; each input line is a user action: "back", "tab N" (of the tabs shown),
+// "type TEXT" (into the page's search box), or the text shown on what to tap (a toolbar item, a
+// suggestion, a button, a link, a list item, or the label of a switch to flip). A confirmation
+// takes the next line, "y" or "n". It runs until its input closes.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Rg.Plugins.Popup.Services;
+using Syncfusion.SfAutoComplete.XForms;
 using TvSeriesBook;
 using Xamarin.Forms;
 
@@ -18,34 +22,88 @@ while ((line = Console.ReadLine()) != null)
 {
     if (line == "back")
         Phone.Platform.Back();
-    else if (line.StartsWith("tab ") && int.TryParse(line.Substring(4), out var tab))
-        App.TabPage.CurrentPage = App.TabPage.Children[tab];
+    else if (line.StartsWith("tab ") && int.TryParse(line.Substring(4), out var tab) &&
+             ((NavigationPage)app.MainPage).CurrentPage is TabbedPage tabs)
+        tabs.CurrentPage = tabs.Children[tab];
+    else if (line.StartsWith("type "))
+        Type(line.Substring(5));
     else
         Tap(line);
+    System.Threading.Thread.Sleep(500);
     Show();
 }
 
 static Page Top() => PopupNavigation.Instance.PopupStack.LastOrDefault() ?? Phone.Platform.VisiblePage;
 
+static IEnumerable<Element> Shown() => Top().LogicalChildren.SelectMany(Descendants);
+
 static void Show()
 {
-    var texts = Top().LogicalChildren.SelectMany(Descendants).Select(Text).Where(t => !string.IsNullOrEmpty(t));
+    var texts = Shown().Select(Text).Concat(Suggestions().Select(Display)).Where(t => !string.IsNullOrEmpty(t));
     Console.WriteLine($"[shown] {Top().Title ?? Top().GetType().Name}: " + string.Join(" | ", texts));
+}
+
+static IEnumerable<object> Suggestions() => Shown().OfType<SfAutoComplete>().SelectMany(box => box.FilteredItems);
+
+static string Display(object item) => item.GetType().GetProperty("name")?.GetValue(item) as string;
+
+static void Type(string text)
+{
+    var box = Shown().FirstOrDefault(e => e is InputView || e is SfAutoComplete);
+    if (box is InputView input)
+        input.Text = text;
+    else if (box is SfAutoComplete autoComplete)
+        autoComplete.Text = text;
 }
 
 static void Tap(string text)
 {
-    var element = Top().LogicalChildren.SelectMany(Descendants).FirstOrDefault(e => Text(e) == text);
-    if (element is Button button)
-        button.SendClicked();
-    else if (element is View view)
-        foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
-            tap.SendTapped(view);
-    else
-        Console.WriteLine($"[input] nothing to tap: {text}");
+    var pages = new[] { ((NavigationPage)Application.Current.MainPage).CurrentPage, Phone.Platform.VisiblePage };
+    var item = pages.SelectMany(p => p.ToolbarItems).FirstOrDefault(i => i.Text == text);
+    if (item != null)
+    {
+        item.Command?.Execute(item.CommandParameter);
+        return;
+    }
+    var suggestion = Suggestions().FirstOrDefault(x => Display(x) == text);
+    if (suggestion != null)
+    {
+        Shown().OfType<SfAutoComplete>().First().SelectedItem = suggestion;
+        return;
+    }
+    for (var e = Shown().FirstOrDefault(x => Text(x) == text); e != null; e = e.Parent)
+    {
+        if (e is Button button)
+        {
+            button.SendClicked();
+            return;
+        }
+        var taps = (e as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
+        if (taps?.Count > 0)
+        {
+            taps.ForEach(t => t.SendTapped((View)e));
+            return;
+        }
+        if (e is Layout<View> row && row.Children.OfType<Switch>().FirstOrDefault() is Switch flip)
+        {
+            flip.IsToggled = !flip.IsToggled;
+            return;
+        }
+        if (e.Parent is SelectableItemsView list)
+        {
+            list.SelectedItem = e.BindingContext;
+            return;
+        }
+    }
+    Console.WriteLine($"[input] nothing to tap: {text}");
 }
 
 static string Text(Element e) => e is Label label ? label.Text : (e as Button)?.Text;
 
-static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
-    new[] { e }.Concat(e.LogicalChildren.SelectMany(Descendants));
+static IEnumerable<Element> Descendants(Element e)
+{
+    if (e is VisualElement visual && !visual.IsVisible)
+        return Enumerable.Empty<Element>();
+    var children = e is ItemsView list ? Phone.Platform.Items(list) : e.LogicalChildren.AsEnumerable();
+    return new[] { e }.Concat(children.SelectMany(Descendants));
+}

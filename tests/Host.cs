@@ -131,6 +131,37 @@ namespace TvSeriesBook.Tests
         public static void Go(int tab) => App.TabPage.CurrentPage = App.TabPage.Children[tab];
 
         /// <summary>
+        /// Another tab and back, so My series appears again.
+        /// </summary>
+        public static void Reappear()
+        {
+            Go(1);
+            Go(0);
+        }
+
+        public static CollectionView List(Page page) => Find<CollectionView>(page);
+
+        public static Switch SwitchOf(Page page, string label) =>
+            Find<Switch>(Find<Label>(page, l => l.Text == label).Parent);
+
+        public static List<Models.TvShow.Show> MyShows() =>
+            ((IEnumerable<Models.TvShow.Show>)List(App.TabPage.Children[0]).ItemsSource).ToList();
+
+        /// <summary>
+        /// Opens a followed show's episodes tab from My series.
+        /// </summary>
+        public static ShowEpisodesPage OpenEpisodes()
+        {
+            Reappear();
+            List(App.TabPage.Children[0]).SelectedItem = MyShows()[0];
+            var tabs = (TabbedPage)Nav.CurrentPage;
+            tabs.CurrentPage = tabs.Children[1];
+            var page = (ShowEpisodesPage)Visible;
+            Until(() => List(page).ItemsSource != null);
+            return page;
+        }
+
+        /// <summary>
         /// Follows a show the way the Follow command stores it.
         /// </summary>
         public static Models.TvShow.Show Follow(int id)

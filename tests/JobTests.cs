@@ -26,19 +26,6 @@ namespace TvSeriesBook.Tests
     /// </summary>
     public class JobTests
     {
-        static CollectionView List(Page page) => Find<CollectionView>(page);
-
-        static Switch SwitchOf(Page page, string label) =>
-            Find<Switch>(Find<Label>(page, l => l.Text == label).Parent);
-
-        static List<Show> MyShows() => ((IEnumerable<Show>)List(App.TabPage.Children[0]).ItemsSource).ToList();
-
-        static void Reappear()
-        {
-            Go(1);
-            Go(0);
-        }
-
         [Fact]
         public void Start_ShowsTheTabsAndStoresTheConsentAnswer()
         {
@@ -189,12 +176,7 @@ namespace TvSeriesBook.Tests
         {
             Start();
             var show = Follow(1);
-            Reappear();
-            List(App.TabPage.Children[0]).SelectedItem = MyShows()[0];
-            var tabs = (TabbedPage)Nav.CurrentPage;
-            tabs.CurrentPage = tabs.Children[1];
-            var page = (ShowEpisodesPage)Visible;
-            Until(() => List(page).ItemsSource != null);
+            var page = OpenEpisodes();
             var views = Phone.Platform.Items(List(page));
             Assert.Equal(new[] { "1", "2", "3" }, views.OfType<EpisodeHeaderCell>().Select(h => ((Grouping<string, Episode>)h.BindingContext).Key));
             Assert.False(Find<Switch>(views.OfType<EpisodeHeaderCell>().Last()).IsVisible);

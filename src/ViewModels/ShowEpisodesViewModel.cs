@@ -133,6 +133,7 @@ namespace TvSeriesBook.ViewModels
 
             var episodesData = await WsData.GetEpisodes(Show.id);
             SqlHelper.SyncEpisodes(Show.idLocal, episodesData);
+            await LocalData.UpdateTvShowDataAsync(Show.idLocal);
 
             Episodes = LocalData.GetEpisodes(Show.idLocal);
 
