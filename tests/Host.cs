@@ -51,6 +51,8 @@ namespace TvSeriesBook.Tests
         /// </summary>
         public static App Start(bool firstStart = false)
         {
+            // The app's awaits resume on the thread pool, as no test's context waits for them.
+            SynchronizationContext.SetSynchronizationContext(null);
             while (PopupNavigation.Instance.PopupStack.Count > 0)
                 PopupNavigation.Instance.PopAsync().Wait();
             Environment.SetEnvironmentVariable("TVSERIESBOOK_DATA", Path.Combine(Data, (++_installs).ToString()));

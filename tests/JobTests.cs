@@ -91,7 +91,8 @@ namespace TvSeriesBook.Tests
             Until(() => ((List<TvShowRoot>)List(page).ItemsSource).Count == 1);
             List(page).SelectedItem = ((List<TvShowRoot>)List(page).ItemsSource)[0];
 
-            Assert.IsType<ShowPage>(Nav.CurrentPage);
+            var show = Assert.IsType<ShowPage>(Nav.CurrentPage);
+            Until(() => ((ShowViewModel)show.BindingContext).NextEpisode?.id == 303);
         }
 
         [Fact]
@@ -149,7 +150,8 @@ namespace TvSeriesBook.Tests
             List(actor).SelectedItem = credits[1];
 
             var show = Assert.IsType<ShowPage>(Nav.CurrentPage);
-            Until(() => show.Title == "Northern Static");
+            Until(() => ((ShowViewModel)show.BindingContext).NextEpisode?.id == 2604);
+            Assert.Equal("Northern Static", show.Title);
         }
 
         [Fact]
@@ -181,13 +183,18 @@ namespace TvSeriesBook.Tests
             Assert.Equal(new[] { "1", "2", "3" }, views.OfType<EpisodeHeaderCell>().Select(h => ((Grouping<string, Episode>)h.BindingContext).Key));
             Assert.False(Find<Switch>(views.OfType<EpisodeHeaderCell>().Last()).IsVisible);
 
+            var episodes = (ShowEpisodesViewModel)page.BindingContext;
+            var shown = episodes.EpisodesGrouped;
             Answer("y");
             Find<Switch>(views.OfType<EpisodeHeaderCell>().First()).IsToggled = true;
-            Until(() => LocalData.GetTvShowFromLocalId(show.idLocal).tmp_seen == 2);
+            Until(() => episodes.EpisodesGrouped != shown);
+            Assert.Equal(2, LocalData.GetTvShowFromLocalId(show.idLocal).tmp_seen);
             var episode = Phone.Platform.Items(List(page)).OfType<EpisodeCell>().First(c => ((Episode)c.BindingContext).id == 103);
+            shown = episodes.EpisodesGrouped;
             Find<Switch>(episode).IsToggled = true;
 
-            Until(() => LocalData.GetTvShowFromLocalId(show.idLocal).tmp_seen == 3);
+            Until(() => episodes.EpisodesGrouped != shown);
+            Assert.Equal(3, LocalData.GetTvShowFromLocalId(show.idLocal).tmp_seen);
             Assert.Equal(new[] { 101, 102, 103 }, LocalData.GetEpisodes(show.idLocal).Where(e => e.Visto).Select(e => e.id));
             Assert.True(MainViewModel.ToUpdate);
         }

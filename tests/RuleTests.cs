@@ -180,7 +180,8 @@ namespace TvSeriesBook.Tests
 
             Connectivity.NetworkAccess = NetworkAccess.Internet;
             Toolbar(page, "Sync");
-            Until(() => LocalData.GetTvShowFromLocalId(show.idLocal).tmp_total == 6);
+            Until(() => InfoPerSerieViewModel.ToUpdate);
+            Assert.Equal(6, LocalData.GetTvShowFromLocalId(show.idLocal).tmp_total);
         }
 
         [Fact]
@@ -201,6 +202,7 @@ namespace TvSeriesBook.Tests
             SearchSeriesViewModel.ToUpdate = false;
             Tap((Page)Nav.CurrentPage, "Reload");
             Until(() => Settings.LastListRefresh > DateTime.MinValue);
+            System.Threading.Thread.Sleep(100); // the reload notes it is done just after the date
             Toolbar((Page)Nav.CurrentPage, AppResources.Confirm);
 
             Assert.Equal(5, SqlHelper.Sfdb.Table<ShowMini>().Count());
