@@ -31,8 +31,6 @@ namespace TvSeriesBook.Controls
             set => SetValue(SourceProperty, value);
         }
 
-        public string Initials => _initials.Text;
-
         public CircleText3()
         {
             _initials = new Label

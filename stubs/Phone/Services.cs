@@ -1,7 +1,7 @@
 // Stand-ins for small outside libraries (not the real ones): Plugin.Multilingual (the phone's
-// language), Syncfusion.Licensing (records the key; it never reports a licence), Microsoft.AppCenter
-// (records which services were started and prints it) and Plugin.MtSql (sqlite-net connections on
-// a file in the app data folder).
+// language), Syncfusion.Licensing (records the key; it never reports a licence),
+// Microsoft.AppCenter (prints which services were started) and Plugin.MtSql (sqlite-net
+// connections on a file in the app data folder).
 using System;
 using System.Globalization;
 using System.IO;
@@ -43,11 +43,8 @@ namespace Microsoft.AppCenter
 {
     public static class AppCenter
     {
-        public static Type[] StartedServices { get; private set; } = new Type[0];
-
         public static void Start(string appSecret, params Type[] services)
         {
-            StartedServices = services;
             Console.WriteLine($"[appcenter] started: {string.Join(", ", services.Select(s => s.Name))}");
         }
     }
