@@ -1,14 +1,19 @@
 // The start: plays the phone's part (the platform stand-in) and runs the real App. It prints
 // what is shown; each input line is a user action: "back", "tab N" (of the tabs shown),
-// "type TEXT" (into the page's search box), or the text shown on what to tap (a toolbar item, a
-// suggestion, a button, a link, a list item, or the label of a switch to flip). A confirmation
-// takes the next line, "y" or "n". It runs until its input closes.
+// "type TEXT" (into the page's search box), "offline" or "online" (the phone's network), or the
+// text shown on what to tap (a toolbar item, a suggestion, a button, a link, a list item, a
+// poster "[image NAME]", the banner "[ad]", or the label of a switch to flip, or any text of a
+// list item with a switch). A confirmation takes the next line, "y" or "n". It runs until its
+// input closes or the app closes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using FFImageLoading.Forms;
+using MarcTron.Plugin.Controls;
 using Rg.Plugins.Popup.Services;
 using Syncfusion.SfAutoComplete.XForms;
 using TvSeriesBook;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 
 Phone.Platform.Init();
@@ -21,7 +26,12 @@ string line;
 while ((line = Console.ReadLine()) != null)
 {
     if (line == "back")
-        Phone.Platform.Back();
+    {
+        if (!Phone.Platform.Back())
+            break;
+    }
+    else if (line == "offline" || line == "online")
+        Connectivity.NetworkAccess = line == "online" ? NetworkAccess.Internet : NetworkAccess.None;
     else if (line.StartsWith("tab ") && int.TryParse(line.Substring(4), out var tab) &&
              ((NavigationPage)app.MainPage).CurrentPage is TabbedPage tabs)
         tabs.CurrentPage = tabs.Children[tab];
@@ -84,7 +94,13 @@ static void Tap(string text)
             taps.ForEach(t => t.SendTapped((View)e));
             return;
         }
-        if (e is Layout<View> row && row.Children.OfType<Switch>().FirstOrDefault() is Switch flip)
+        if (e is MTAdView ad)
+        {
+            ad.OnAdsOpened();
+            return;
+        }
+        IEnumerable<Element> row = e.Parent is ItemsView ? Descendants(e) : (e as Layout<View>)?.Children;
+        if (row?.OfType<Switch>().FirstOrDefault() is Switch flip)
         {
             flip.IsToggled = !flip.IsToggled;
             return;
@@ -98,7 +114,14 @@ static void Tap(string text)
     Console.WriteLine($"[input] nothing to tap: {text}");
 }
 
-static string Text(Element e) => e is Label label ? label.Text : (e as Button)?.Text;
+static string Text(Element e) => e switch
+{
+    Label label => label.Text,
+    Button button => button.Text,
+    CachedImage { Source: UriImageSource image } => $"[image {image.Uri.Segments.Last()}]",
+    MTAdView => "[ad]",
+    _ => null
+};
 
 static IEnumerable<Element> Descendants(Element e)
 {

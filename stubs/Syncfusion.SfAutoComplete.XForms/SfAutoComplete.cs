@@ -1,6 +1,6 @@
 // Stand-in for the Syncfusion SfAutoComplete control for Xamarin.Forms: keeps the text, filters the
-// data source into suggestions and reports the picked one. It is not the real library and draws
-// no drop-down.
+// data source into suggestions and reports the picked one, which closes the suggestions. It is not
+// the real library and draws no drop-down.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -61,6 +61,8 @@ namespace Syncfusion.SfAutoComplete.XForms
             {
                 _selectedItem = value;
                 Text = DisplayValue(value);
+                // A pick closes the drop-down: no suggestions until the text is typed again.
+                FilteredItems = new List<object>();
                 SelectionChanged?.Invoke(this, new SelectionChangedEventArgs { Value = value });
             }
         }
