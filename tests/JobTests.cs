@@ -14,6 +14,7 @@ using TvSeriesBook.Models.TvShow;
 using TvSeriesBook.TemplateViews;
 using TvSeriesBook.ViewModels;
 using TvSeriesBook.Views;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
 using static TvSeriesBook.Pages.Enums;
@@ -125,6 +126,11 @@ namespace TvSeriesBook.Tests
             Assert.Equal(6, LocalData.GetTotalEpisodes(saved.idLocal));
             Assert.Equal(6, saved.tmp_total);
             Assert.Equal("", search.Filter);
+
+            Connectivity.NetworkAccess = NetworkAccess.None;
+            search.SelectedShow = search.TvSeries[0];
+            search.SelectionChangedCommand.Execute(null);
+            Until(() => Output.Contains("[alert] Attention: Connection not available. Try again") && Nav.Navigation.NavigationStack.Count == 1);
         }
 
         [Fact]
@@ -159,10 +165,18 @@ namespace TvSeriesBook.Tests
         {
             Start();
             var show = Follow(1);
+            show.status = "Stale";
+            SqlHelper.Sfdb.Update(show);
             Reappear();
             List(App.TabPage.Children[0]).SelectedItem = MyShows()[0];
             var info = (InfoPerSeriePage)Visible;
             Assert.Contains("Genre Drama,Mystery", All(info).OfType<Label>().Select(l => l.Text));
+            var tabs = (TabbedPage)Nav.CurrentPage;
+            tabs.CurrentPage = tabs.Children[1];
+            Toolbar(tabs.Children[1], "Sync");
+            Until(() => InfoPerSerieViewModel.ToUpdate);
+            tabs.CurrentPage = info;
+            Assert.Contains("Status Running", All(info).OfType<Label>().Select(l => l.Text));
 
             Answer("y");
             Tap(info, "UnFollow");
@@ -184,6 +198,12 @@ namespace TvSeriesBook.Tests
             Assert.False(Find<Switch>(views.OfType<EpisodeHeaderCell>().Last()).IsVisible);
 
             var episodes = (ShowEpisodesViewModel)page.BindingContext;
+            var loadedOn = 0;
+            episodes.PropertyChanged += (sender, e) => loadedOn = Environment.CurrentManagedThreadId;
+            var tabs = (TabbedPage)Nav.CurrentPage;
+            tabs.CurrentPage = tabs.Children[0];
+            tabs.CurrentPage = page;
+            Assert.Equal(Environment.CurrentManagedThreadId, loadedOn);
             var shown = episodes.EpisodesGrouped;
             Answer("y");
             Find<Switch>(views.OfType<EpisodeHeaderCell>().First()).IsToggled = true;
@@ -230,10 +250,12 @@ namespace TvSeriesBook.Tests
             Start();
             Follow(1);
             Follow(3);
-            Go(3);
-            var page = (CalendarPage)Visible;
+            var page = (CalendarPage)App.TabPage.Children[3];
             var calendar = (CalendarViewModel)page.BindingContext;
-            Until(() => calendar.EpisodesGrouped != null);
+            var loadedOn = 0;
+            calendar.PropertyChanged += (sender, e) => loadedOn = Environment.CurrentManagedThreadId;
+            Go(3);
+            Assert.Equal(Environment.CurrentManagedThreadId, loadedOn);
 
             Assert.Equal(calendar.EpisodesGrouped.Select(g => g.Key).OrderBy(d => d), calendar.EpisodesGrouped.Select(g => g.Key));
             Assert.Equal(new[] { 105, 106, 303 }, calendar.EpisodesGrouped.SelectMany(g => g).Select(e => e.id).OrderBy(i => i));
@@ -250,6 +272,7 @@ namespace TvSeriesBook.Tests
             Start();
             Toolbar(App.TabPage, "Settings");
             var page = (SettingPage)Nav.CurrentPage;
+            Assert.IsType<SettingViewModel>(new SettingPage(SettingType.General, null).BindingContext);
             SwitchOf(page, AppResources.Big).IsToggled = true;
             Toolbar(page, AppResources.Confirm);
 

@@ -48,14 +48,15 @@ namespace TvSeriesBook.Tests
             {
                 new Episode { id = 901, season = 3, number = 1, airdate = DateTime.Today, airstamp = DateTime.Now },
                 new Episode { id = 902, season = 3, number = 2, airdate = DateTime.Today.AddDays(1), airstamp = DateTime.Now.AddDays(1) },
-                new Episode { id = 903, season = 3, number = 3 }
+                new Episode { id = 903, season = 3, number = 3 },
+                new Episode { id = 904, season = 3, number = 4, airdate = DateTime.Today.AddDays(-1) }
             });
             LocalData.UpdateTvShowDataAsync(show.idLocal).Wait();
 
             Assert.Equal(new[] { 902 }, LocalData.GetFutureEpisodes().Select(e => e.id));
-            Assert.Equal(new[] { 401, 402, 403, 404, 901 }, LocalData.GetAiredToSeeEpisodes().Select(e => e.id).OrderBy(i => i));
+            Assert.Equal(new[] { 401, 402, 403, 404, 901, 904 }, LocalData.GetAiredToSeeEpisodes().Select(e => e.id).OrderBy(i => i));
             var stored = LocalData.GetTvShowFromLocalId(show.idLocal);
-            Assert.Equal(7, stored.tmp_total);
+            Assert.Equal(8, stored.tmp_total);
             Assert.Equal(DateTime.Today.AddDays(1), stored.tmp_nextairdate);
         }
 
@@ -182,6 +183,13 @@ namespace TvSeriesBook.Tests
             Toolbar(page, "Sync");
             Until(() => InfoPerSerieViewModel.ToUpdate);
             Assert.Equal(6, LocalData.GetTvShowFromLocalId(show.idLocal).tmp_total);
+
+            show.id = 999;
+            SqlHelper.Sfdb.Update(show);
+            Phone.Platform.Back();
+            MainViewModel.ToUpdate = true;
+            Toolbar(OpenEpisodes(), "Sync");
+            Until(() => Output.Split("Connection not available").Length == 3);
         }
 
         [Fact]

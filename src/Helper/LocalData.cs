@@ -132,10 +132,8 @@ namespace TvSeriesBook.Helper
 
             var next = await GetNextEpisodeAsync(tvShow.idLocal);
 
-            // When there is no upcoming episode, the stored air date is not compared. A show whose
-            // last future episode has aired keeps its old date unless its total or seen count also
-            // changed.
-            if (total == tvShow.tmp_total && seen == tvShow.tmp_seen && ((next == null) || (next.airdate == tvShow.tmp_nextairdate)))
+            // When there is no upcoming episode, a stored air date is cleared.
+            if (total == tvShow.tmp_total && seen == tvShow.tmp_seen && next?.airdate == tvShow.tmp_nextairdate)
             {
 
             }
@@ -189,7 +187,7 @@ namespace TvSeriesBook.Helper
         {
             if (SqlHelper.Sfdb.Table<Episode>().Any(x => !x.Visto && x.airdate != null))
             {
-                return SqlHelper.Sfdb.Table<Episode>().Where(x => x.Visto == false && (x.airdate != null)).ToList().Where(x => x.airstamp.Value.Date <= DateTime.Now.Date).ToList();
+                return SqlHelper.Sfdb.Table<Episode>().Where(x => x.Visto == false && (x.airdate != null)).ToList().Where(x => x.airdate.Value.Date <= DateTime.Now.Date).ToList();
             }
             else
             {

@@ -109,7 +109,7 @@ namespace TvSeriesBook.Helper
             }
             try
             {
-                var resp = await WsHelper.CallRestWs(WsConst.GetTvSeriesList, 1, textSearch);//api.tvmaze.com/search/shows?q={textSearch}
+                var resp = await WsHelper.CallRestWs(WsConst.GetTvSeriesList, 1, Uri.EscapeDataString(textSearch));//api.tvmaze.com/search/shows?q={textSearch}
 
                 var myObj = new List<TvShowRoot>();
                 await Task.Run(() =>

@@ -48,7 +48,7 @@ namespace TvSeriesBook.Helper
                 var json = "";
                 if (myclass != null)
                 {
-                     json = JsonConvert.SerializeObject(myclass);
+                     json = myclass;
                 }
                 
                 try

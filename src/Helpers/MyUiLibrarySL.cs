@@ -28,7 +28,7 @@ namespace TvSeriesBook.Helpers
                 HorizontalOptions = hlayout,
                 VerticalOptions = vlayout,
                 HorizontalTextAlignment = talign,
-                FontSize =Device.GetNamedSize(NamedSize.Default,typeof(Label)),
+                FontSize = fontSize,
                 Margin = margin
             };
             if (!string.IsNullOrEmpty(binding))
@@ -60,7 +60,7 @@ namespace TvSeriesBook.Helpers
                 HorizontalOptions = hlayout,
                 VerticalOptions = vlayout,
                 HorizontalTextAlignment = talign,
-                FontSize =Device.GetNamedSize(NamedSize.Default,typeof(Label)),
+                FontSize = fontSize,
                 Margin = margin,
                 TextType = TextType.Html
             };
@@ -92,7 +92,7 @@ namespace TvSeriesBook.Helpers
                 TextColor = textColor,
                 HorizontalOptions = hlayout,
                 VerticalOptions = vlayout,
-                FontSize =Device.GetNamedSize(NamedSize.Default,typeof(Label)),
+                FontSize = fontSize,
                 Margin = margin,
                 HeightRequest = heightReq!=0 ? (int)MyUiUtils.GetInHPixel(heightReq) :(int) MyUiUtils.GetInHPixel(MyTheme.ButtonHeight),
                 BorderRadius = borderRadius==0 ? (int) MyUiUtils.GetInHPixel(MyTheme.BorderRadius) : (int) MyUiUtils.GetInHPixel(borderRadius),
@@ -117,7 +117,8 @@ namespace TvSeriesBook.Helpers
             {
                 BackgroundColor = color,
                 WidthRequest = w,
-                HeightRequest = h
+                HeightRequest = h,
+                Margin = thickness
             };
             return boxview;
         }

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using TvSeriesBook.Helper;
 using TvSeriesBook.Models.TvShow;
+using Xamarin.Forms;
 
 namespace TvSeriesBook.ViewModels
 {
@@ -41,12 +42,12 @@ namespace TvSeriesBook.ViewModels
         {
             base.OnAppearing();
 
-            // Clearing the flag before the background load keeps a quick second appearance from
+            // Clearing the flag before the queued load keeps a quick second appearance from
             // starting another load.
             if (ToUpdate == false) return;
             ToUpdate = false;
 
-            Task.Run(() =>
+            Device.BeginInvokeOnMainThread(() =>
             {
                 DialogHelper.ShowLoading("", false);
                 Episodes = LocalData.GetFutureEpisodes();
@@ -54,7 +55,6 @@ namespace TvSeriesBook.ViewModels
                 GroupEpisodes();
 
                 DialogHelper.HideLoading();
-                ToUpdate = false;
             });
         }
 

@@ -83,6 +83,7 @@ namespace TvSeriesBook.ViewModels
             if (ToUpdate)
             {
                 Show = GetTvShowFromLocalId(Show.idLocal);
+                OnPropertyChanged("Show");
                 ToUpdate = false;
             }
         }

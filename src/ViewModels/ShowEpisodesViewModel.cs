@@ -79,16 +79,13 @@ namespace TvSeriesBook.ViewModels
             IsBusy = false;
         }
 
-        /// <summary>
-        /// SettingCommand is not refreshed here, so its enabled state is not re-checked when IsBusy
-        /// changes.
-        /// </summary>
         public override void ResetCommand()
         {
             base.ResetCommand();
             SyncCommand.ChangeCanExecute();
             UnfollowCommand.ChangeCanExecute();
             GoToCastCommand.ChangeCanExecute();
+            SettingCommand.ChangeCanExecute();
         }
 
         private async void Unfollow()
@@ -128,6 +125,12 @@ namespace TvSeriesBook.ViewModels
             DialogHelper.ShowLoading();
 
             var showData = await WsData.GetShow(Show.id);
+            if (showData == null)
+            {
+                DialogHelper.HideLoading();
+                await DialogHelper.ShowAlertAsync("Attention", "Connection not available. Try again", "Ok");
+                return;
+            }
             // The show row is synced before its episodes, both keyed by the local id.
             SqlHelper.SyncSerie(Show.idLocal, showData);
 
@@ -204,9 +207,9 @@ namespace TvSeriesBook.ViewModels
             {
                 LoadEpisodes();
             });
-            // The first load runs off the UI thread, so the page can render before the episodes
+            // The first load is queued on the UI thread, so the page can render before the episodes
             // are read.
-            Task.Run(() =>
+            Device.BeginInvokeOnMainThread(() =>
             {
                 DialogHelper.ShowLoading();
                 LoadEpisodes();

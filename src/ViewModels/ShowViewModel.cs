@@ -91,6 +91,13 @@ namespace TvSeriesBook.ViewModels
 			base.OnAppearing();
 			DialogHelper.ShowLoading();
 			Show = await WsData.GetShow(_showId);
+			if (Show == null)
+			{
+				DialogHelper.HideLoading();
+				await DialogHelper.ShowAlertAsync("Attention", "Connection not available. Try again", "Ok");
+				await PopAsync();
+				return;
+			}
 			// The image may be missing, and then medium is null.
 			Show.medium = Show.image?.medium;
 			Page.Title = Show.name;

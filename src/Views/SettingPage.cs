@@ -12,6 +12,7 @@ namespace TvSeriesBook.Views {
 		readonly SettingType _settings;
 		public SettingPage(SettingType settings, SettingViewModel context) : base(context ?? new SettingViewModel()) {
 			_settings = settings;
+			context = context ?? (SettingViewModel)BaseViewModel;
 
 			BaseViewModel = context;
 			BindingContext = context;
