@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Threading.Tasks;
@@ -17,9 +16,7 @@ namespace TvSeriesBook.Helper
     {
         static void PrintError(string error)
         {
-            string message = "";
-            message = error;
-            DialogHelper.ShowToast(message, 1000);
+            DialogHelper.ShowToast(error, 1000);
         }
 
         /// <summary>
@@ -34,7 +31,7 @@ namespace TvSeriesBook.Helper
             }
             try
             {
-                var resp = await WsHelper.CallRestWs(WsConst.GetShow, 1, "", -1);//api.tvmaze.com/shows
+                var resp = await WsHelper.CallRestWs(WsConst.GetShow, WsHelper.TypeGet, "", -1);//api.tvmaze.com/shows
 
                 var myObj = new List<Show>();
                 // Deserialization runs on a worker thread so large payloads do not block the
@@ -51,7 +48,7 @@ namespace TvSeriesBook.Helper
             }
         }
 
-        internal static async Task<Show> GetShow(int _showId)
+        internal static async Task<Show> GetShow(int showId)
         {
             if (!Logic.IsConnected())
             {
@@ -59,7 +56,7 @@ namespace TvSeriesBook.Helper
             }
             try
             {
-                var resp = await WsHelper.CallRestWs(WsConst.GetShow, 1, "", _showId); //api.tvmaze.com/shows/{_showId}
+                var resp = await WsHelper.CallRestWs(WsConst.GetShow, WsHelper.TypeGet, "", showId); //api.tvmaze.com/shows/{showId}
 
                 var myObj = new Show();
                 await Task.Run(() =>
@@ -109,7 +106,7 @@ namespace TvSeriesBook.Helper
             }
             try
             {
-                var resp = await WsHelper.CallRestWs(WsConst.GetTvSeriesList, 1, Uri.EscapeDataString(textSearch));//api.tvmaze.com/search/shows?q={textSearch}
+                var resp = await WsHelper.CallRestWs(WsConst.GetTvSeriesList, WsHelper.TypeGet, Uri.EscapeDataString(textSearch));//api.tvmaze.com/search/shows?q={textSearch}
 
                 var myObj = new List<TvShowRoot>();
                 await Task.Run(() =>
@@ -132,7 +129,7 @@ namespace TvSeriesBook.Helper
             }
             try
             {
-                var resp = await WsHelper.CallRestWs(WsConst.GetEpisodesList, 1, "", -1, seriesId.ToString());//http://api.tvmaze.com/shows/{seriesId}/episodes
+                var resp = await WsHelper.CallRestWs(WsConst.GetEpisodesList, WsHelper.TypeGet, "", -1, seriesId.ToString());//http://api.tvmaze.com/shows/{seriesId}/episodes
 
                 var myObj = new List<Episode>();
                 await Task.Run(() =>
@@ -155,7 +152,7 @@ namespace TvSeriesBook.Helper
             }
             try
             {              
-                var resp = await WsHelper.CallRestWs(WsConst.GetCast, 1, "", -1, seriesId.ToString());//http://api.tvmaze.com/shows/{seriesId}/cast
+                var resp = await WsHelper.CallRestWs(WsConst.GetCast, WsHelper.TypeGet, "", -1, seriesId.ToString());//http://api.tvmaze.com/shows/{seriesId}/cast
 
                 var myObj = new List<CastRoot>();
                 await Task.Run(() =>
@@ -178,7 +175,7 @@ namespace TvSeriesBook.Helper
             }
             try
             {
-                var resp = await WsHelper.CallRestWs(WsConst.GetSeriePerActor, 1, "", -1,actorId.ToString());//http://api.tvmaze.com/people/{actorId}/castcredits
+                var resp = await WsHelper.CallRestWs(WsConst.GetSeriePerActor, WsHelper.TypeGet, "", -1,actorId.ToString());//http://api.tvmaze.com/people/{actorId}/castcredits
 
                 var myObj = new List<SeriePerActor>();
                 await Task.Run(() =>
@@ -205,8 +202,7 @@ namespace TvSeriesBook.Helper
             }
             try
             {  
-                Stopwatch watch3 = Stopwatch.StartNew();
-                var resp = await WsHelper.CallRestWs(WsConst.GetUpdatedShows, 1);//http://api.tvmaze.com/updates/shows
+                var resp = await WsHelper.CallRestWs(WsConst.GetUpdatedShows, WsHelper.TypeGet);//http://api.tvmaze.com/updates/shows
                 if(resp == null)
                 {
                     return null;
@@ -217,8 +213,6 @@ namespace TvSeriesBook.Helper
                 {
                     myObj = JsonConvert.DeserializeObject<Dictionary<int, int>>(resp);
                 });
-                watch3.Stop();
-                long ellap2 = watch3.ElapsedMilliseconds;
                 return myObj;
             }
             catch (Exception error)
@@ -238,9 +232,7 @@ namespace TvSeriesBook.Helper
             }
             try
             {
-                Stopwatch watch3 = Stopwatch.StartNew();
-
-                var resp = await WsHelper.CallRestWs(WsConst.GetUpdatedShows, 1);//http://api.tvmaze.com/updates/shows
+                var resp = await WsHelper.CallRestWs(WsConst.GetUpdatedShows, WsHelper.TypeGet);//http://api.tvmaze.com/updates/shows
                 
                 var serializer = new JsonSerializer();
                 // ASCII encoding turns any non-ASCII character into '?', which is harmless only
@@ -250,8 +242,6 @@ namespace TvSeriesBook.Helper
                     using (var jsonTextReader = new JsonTextReader(sr))
                     {
                         var json = serializer.Deserialize<Dictionary<int, int>>(jsonTextReader);
-                        watch3.Stop();
-                        long ellap2 = watch3.ElapsedMilliseconds;
                         return json;
                     }
                 }
@@ -270,7 +260,7 @@ namespace TvSeriesBook.Helper
             try
             {
                 // The page number is passed in the id position, with null as the search text.
-                var resp = await WsHelper.CallRestWs(WsConst.GetAllShows, 1, null, pageNum);//api.tvmaze.com/shows?page={n}
+                var resp = await WsHelper.CallRestWs(WsConst.GetAllShows, WsHelper.TypeGet, null, pageNum);//api.tvmaze.com/shows?page={n}
 
                 var myObj = new List<ShowMini>();
                 await Task.Run(() =>
