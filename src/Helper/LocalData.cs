@@ -204,10 +204,10 @@ namespace TvSeriesBook.Helper
             if (SqlHelper.Sfdb.Table<Show>().Any(x => x.idLocal == showIdLocal))
             {
                 SqlHelper.Sfdb.Delete<Show>(showIdLocal);
-                var EpisodesToRemove = GetEpisodes(showIdLocal);
-                foreach (var Episodes in EpisodesToRemove)
+                var episodesToRemove = GetEpisodes(showIdLocal);
+                foreach (var episode in episodesToRemove)
                 {
-                    SqlHelper.Sfdb.Delete<Episode>(Episodes.IdLocal);
+                    SqlHelper.Sfdb.Delete<Episode>(episode.IdLocal);
                 }
             }
         }
@@ -221,11 +221,11 @@ namespace TvSeriesBook.Helper
             if (showToRemove != null)
             {
                 await SqlHelper.SfdbAsync.DeleteAsync(showToRemove);
-                var EpisodesToRemove = await GetEpisodesAsync(showIdLocal);
+                var episodesToRemove = await GetEpisodesAsync(showIdLocal);
 
-                foreach (var Episodes in EpisodesToRemove)
+                foreach (var episode in episodesToRemove)
                 {
-                    await SqlHelper.SfdbAsync.DeleteAsync(Episodes);
+                    await SqlHelper.SfdbAsync.DeleteAsync(episode);
                 }
             }
         }

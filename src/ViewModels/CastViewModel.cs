@@ -57,8 +57,7 @@ namespace TvSeriesBook.ViewModels
             Task.Run(async () =>
             {
                 DialogHelper.ShowLoading("", false);
-                var c = await WsData.GetCast(show.id);
-                Cast = c;
+                Cast = await WsData.GetCast(show.id);
                 DialogHelper.HideLoading();
             });
         }

@@ -160,7 +160,7 @@ namespace TvSeriesBook.ViewModels
         {
             Task.Run(async () =>
             {
-                Stopwatch watch_t2 = Stopwatch.StartNew();
+                Stopwatch downloadWatch = Stopwatch.StartNew();
 
                 var pageNum = 0;
                 // Drop and recreate empties the catalogue so no stale rows remain.
@@ -222,8 +222,8 @@ namespace TvSeriesBook.ViewModels
                     progress.Hide();
                 });
 
-                watch_t2.Stop();
-                Debug.WriteLine($@"@SettingsPage - WsData.GetAllTvSeriesList Timer: {watch_t2.ElapsedMilliseconds}");
+                downloadWatch.Stop();
+                Debug.WriteLine($@"@SettingsPage - WsData.GetAllTvSeriesList Timer: {downloadWatch.ElapsedMilliseconds}");
                 // Stores only the date, so any reload on the same day gives the same value.
                 Settings.LastListRefresh = DateTime.Now.Date;
                 // Read by RightClick to tell the search screen to refresh; it is never reset

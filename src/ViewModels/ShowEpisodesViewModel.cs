@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using TvSeriesBook.Helper;
@@ -225,9 +224,7 @@ namespace TvSeriesBook.ViewModels
 
         void LoadEpisodes()
         {
-            Stopwatch watch = Stopwatch.StartNew();
             Episodes = LocalData.GetEpisodes(Show.idLocal);
-            watch.Stop();
 
             // No local episodes means they were never downloaded, so Sync fetches them; Sync has
             // its own loading dialog.
@@ -237,9 +234,7 @@ namespace TvSeriesBook.ViewModels
                 return;
             }
 
-            Stopwatch watch_t2 = Stopwatch.StartNew();
             GroupEpisodes();
-            watch_t2.Stop();
 
             DialogHelper.HideLoading();
         }

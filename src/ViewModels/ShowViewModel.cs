@@ -107,15 +107,15 @@ namespace TvSeriesBook.ViewModels
 			{
 				// Set true once any genre is added, so the trailing comma is cut; the Count check
 				// above already ensures that. For two genres the text ends "A,B".
-				var isFirst = false;
+				var hasGenres = false;
 				Genres = AppResources.Genres + ": ";
 				foreach (var g in Show.genres)
 				{
 					Genres += g + ",";
-					isFirst = true;
+					hasGenres = true;
 				}
 
-				if (isFirst)
+				if (hasGenres)
 					Genres = Genres.Substring(0, Genres.Length - 1);
 			}
 
@@ -123,15 +123,13 @@ namespace TvSeriesBook.ViewModels
 			// otherwise they stay null.
 			if (Show._links?.previousepisode != null)
 			{
-				var prevEpisode = await WsData.GetEpisode(Show._links?.previousepisode.href);
-				PrevEpisode = prevEpisode;
+				PrevEpisode = await WsData.GetEpisode(Show._links.previousepisode.href);
 				OnPropertyChanged("PrevEpisode");
 			}
 
 			if (Show._links?.nextepisode != null)
 			{
-				var nextEpisode = await WsData.GetEpisode(Show._links?.nextepisode.href);
-				NextEpisode = nextEpisode;
+				NextEpisode = await WsData.GetEpisode(Show._links.nextepisode.href);
 				OnPropertyChanged("NextEpisode");
 			}
 
@@ -159,10 +157,10 @@ namespace TvSeriesBook.ViewModels
 
 				// Relies on the search page being the second tab; clearing its filter and text
 				// leaves search empty when the user returns there.
-				var searchPage = (((MultiPage<Page>) App.TabPage).Children[1] as SearchSeriesPage);
+				var searchPage = App.TabPage.Children[1] as SearchSeriesPage;
                 ((SearchSeriesViewModel)searchPage.BaseViewModel).Filter = "";
 
-				((SearchSeriesViewModel)((MultiPage<Page>)App.TabPage).Children[1].BindingContext).SearchText = "";
+				((SearchSeriesViewModel)App.TabPage.Children[1].BindingContext).SearchText = "";
 				MainViewModel.ToUpdate = true;
 				CalendarViewModel.ToUpdate = true;
 				WhatToSeeViewModel.ToUpdate = true;

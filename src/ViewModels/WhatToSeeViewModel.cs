@@ -70,10 +70,10 @@ namespace TvSeriesBook.ViewModels
         private void SelectShowsToHide()
         {
             toHide.Clear();
-            foreach (var sho in TvShow)
+            foreach (var show in TvShow)
             {
-                if (sho.IsCollapsed)
-                    toHide.Add(sho.idLocal);
+                if (show.IsCollapsed)
+                    toHide.Add(show.idLocal);
             }
         }
 
@@ -97,10 +97,10 @@ namespace TvSeriesBook.ViewModels
             // Materialising first lets Clear empty only these copies, leaving Episodes untouched
             // for the next toggle.
             _lsorted = sorted.ToList();
-            foreach (var a in _lsorted)
+            foreach (var group in _lsorted)
             {
-                if (toHide.Contains(a.Key))
-                    a.Clear();
+                if (toHide.Contains(group.Key))
+                    group.Clear();
             }
             EpisodesGrouped = new ObservableCollection<Grouping<int, Episode>>(_lsorted);
         }
