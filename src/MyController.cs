@@ -19,7 +19,7 @@ namespace TvSeriesBook
         public static bool BitmapOptimizations = true;
         public static bool UseCompressedLayout = true;
         public static bool UseTransformationsForPoster = true;
-        public static bool UserCircleImages = true;
+        public static bool UseCircleImages = true;
 
         /// <summary>
         /// Mobile platforms get 100 and every other target gets 25.

@@ -44,8 +44,8 @@ namespace TvSeriesBook.Views
             HasShadow = true;
             CornerRadius = 10;
 
-            var mainStakLayout = new StackLayout();
-            Content = mainStakLayout;
+            var mainStackLayout = new StackLayout();
+            Content = mainStackLayout;
 
             // The close image is sized in height-based units, so it stays square at 45 scaled
             // units on every screen.
@@ -53,7 +53,7 @@ namespace TvSeriesBook.Views
             var size = (int)MyUiUtils.GetInHPixel(45);
             closeBtn.WidthRequest = size;
             closeBtn.HeightRequest = size;
-            mainStakLayout.Children.Add(closeBtn);
+            mainStackLayout.Children.Add(closeBtn);
 
             TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
             // Closing pops the topmost popup on the popup stack, not a regular page. The returned
@@ -67,7 +67,7 @@ namespace TvSeriesBook.Views
             // The close button stays outside the scroll view, so it remains reachable when a long
             // summary scrolls.
             var scrollView = new ScrollView() {  };
-            mainStakLayout.Children.Add(scrollView);
+            mainStackLayout.Children.Add(scrollView);
 
 
             var stackLayout = new StackLayout();

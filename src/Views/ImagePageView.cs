@@ -75,7 +75,7 @@ namespace TvSeriesBook.Views
             if (MyController.UseTransformationsForPoster)
             {
                 image.Transformations.Add(new BlurredTransformation(MyController.BlurValue));
-                if (MyController.UserCircleImages)
+                if (MyController.UseCircleImages)
                 {
                     image.Transformations.Add(new CircleTransformation());
                 }

@@ -21,15 +21,15 @@ namespace TvSeriesBook.Views
             // Read once here, so changing the flag later leaves an open page unchanged.
             if (MyController.UseFrame)
             {
-                StackLayout _stackLayout = new StackLayout
+                StackLayout stackLayout = new StackLayout
                 {
                     BackgroundColor = Color.FromRgba(40, 40, 40, 140),
                     Padding = 15,
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     VerticalOptions = LayoutOptions.CenterAndExpand
                 };
-                _stackLayout.Children.Add(content);
-                Content = _stackLayout;
+                stackLayout.Children.Add(content);
+                Content = stackLayout;
 
             }
             else { Content = content; }
